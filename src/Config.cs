@@ -73,7 +73,7 @@ public class Config {
 	}
 
 	public static int getVIP(){
-		return 2;
+		return PlayerPrefs.GetInt ("player_vip", 0);
 	}
 
 	public static void setVIP(int v = 0){
@@ -86,7 +86,7 @@ public class Config {
 
 	#region Coin
 	public static int getTotalCoin(){
-		return 96969696;
+		return PlayerPrefs.GetInt ("total_coin", 0);
 	}
 
 	public static void setTotalCoin(int val){

@@ -134,6 +134,11 @@ public class MyIAPManager : MonoBehaviour , IStoreListener
         }
 
 
+        if (pea.purchasedProduct.definition.id.StartsWith("ninja_ass_coin_", StringComparison.Ordinal))
+        {
+            Config.setNoAds();
+        }
+
         if (String.Equals(pea.purchasedProduct.definition.id, "ninja_ass_coin_1k", StringComparison.Ordinal))
         {
             increaseCoins(1000);

@@ -81,22 +81,28 @@ public static class Commands
             return;
         }
         var button = go.GetComponent<Button>();
+        var toggle = go.GetComponent<Toggle>();
+        if (!(button != null ? usable(button) : usable(toggle)))
+        {
+            Console.WriteLine("'" + name + "' is not interactable");
+            return;
+        }
         if (button != null)
         {
-            if (!button.interactable)
-            {
-                Console.WriteLine("'" + name + "' is not interactable");
-                return;
-            }
             button.onClick.Invoke();
         }
         else
         {
-            var toggle = go.GetComponent<Toggle>();
             toggle.isOn = !toggle.isOn;
             toggle.onValueChanged.Invoke(toggle.isOn);
         }
         step();
+    }
+
+    // As Unity's event system: a disabled or non-interactable control takes no clicks.
+    static bool usable(Selectable s)
+    {
+        return s.enabled && s.interactable;
     }
 
     // One frame; when it loaded a scene, one more, so that the new scene has started as a user sees it.
@@ -143,7 +149,7 @@ public static class Commands
             var b = go.GetComponent<Button>();
             var t = go.GetComponent<Toggle>();
             var f = go.GetComponent<InputField>();
-            if (b != null) clickable.Add(b.interactable ? go.name : go.name + "(locked)");
+            if (b != null) clickable.Add(usable(b) ? go.name : go.name + "(locked)");
             if (t != null) clickable.Add(go.name + (t.isOn ? "[on]" : "[off]"));
             if (f != null) inputs.Add(go.name + "=\"" + f.text + "\"");
         }

@@ -9,11 +9,15 @@ using UnityEngine.UI;
 /// just the objects and wiring that the scripts call. Prefabs sit under an inactive "Prefabs" root,
 /// so they never run themselves; their clones, made without a parent, do.
 /// Layout of Game and Tutorial (world units): platforms are 40 wide with their root at the left end
-/// (y -4.76) and the ground's top at y -1.2; the hero (1 x 2) starts at (0, 0) and runs right.
+/// (y -4.76) and the ground's top at y -4.2; the hero (1 x 2) starts at (0, -3) and runs right. Skill 2
+/// swings the hero between y 3 and -3, so the ground stays below -4. Enemies' boxes reach from their
+/// feet to above the hero's head: the tutorial's, put at y 0 where Unity's gravity would drop them,
+/// still meet the hero.
 /// </summary>
 public static class Scenes
 {
     static string server;
+    static WeaponManager weapons; // this scene's, for its top levels
 
     public static void Register()
     {
@@ -90,7 +94,7 @@ public static class Scenes
 
     // ---------------------------------------------------------------- every scene
 
-    static AccountManager common(out WeaponManager weapons)
+    static AccountManager common()
     {
         var sound = obj("SoundManager").AddComponent<SoundManager>();
         sound.enemyDies = new AudioClip[3];
@@ -168,8 +172,7 @@ public static class Scenes
 
     static void Title()
     {
-        WeaponManager weapons;
-        var account = common(out weapons);
+        var account = common();
         obj("DailyRewards").AddComponent<DailyRewards>(); // keeps its 7 days of coins and shurikens
 
         var canvas = ui("TitleCanvas", null);
@@ -328,8 +331,7 @@ public static class Scenes
 
     static void StageSelect()
     {
-        WeaponManager weapons;
-        common(out weapons);
+        common();
         var canvas = ui("StageCanvas", null);
         var s = canvas.AddComponent<StageCanvasHandler>();
         s.backgroundImg = ui<Image>("Background", canvas);
@@ -356,8 +358,7 @@ public static class Scenes
 
     static void Play(bool tutorial)
     {
-        WeaponManager weapons;
-        common(out weapons);
+        common();
         var prefabs = off(obj("Prefabs"));
 
         var fx = obj("EffectManager").AddComponent<EffectManager>();
@@ -380,15 +381,15 @@ public static class Scenes
         var game = obj("GameManager").AddComponent<GameManager>();
         game.BossPrefabs = new GameObject[] { boss<Boss>("Boss", prefabs, 60, 1.5f, fireball), boss<Boss1>("Boss1", prefabs, 80, 2f, fireball), boss<Boss3>("Boss3", prefabs, 100, 2.5f, fireball) };
         game.BossPrefabs[2].GetComponent<Boss3>().fireAfterAutoMoving = true;
-        game.playerPrefabs = new[] { hero(prefabs, weapons) };
+        game.playerPrefabs = new[] { hero(prefabs) };
         game.stages = stageSettings(prefabs);
 
         var plain1 = platform("Plain1", prefabs, 40, 20, new float[] { 10, 16, 23, 30, 37 });
         var plain2 = platform("Plain2", prefabs, 40, 20, new float[] { 8, 14, 20, 27, 33, 38 });
         var wall = platform("Wall", prefabs, 40, 20, new float[] { 8, 14, 20, 26, 31 });
-        var w = obj("WallBlock", wall, 36, 4.81f); // 2.5 high: a short hop slides on it, a full jump clears it
+        var w = obj("WallBlock", wall, 36, 1.81f); // 2.5 high: a short hop slides on it, a full jump clears it
         box(w, 1, 2.5f, false);
-        var hole = platform("Hole", prefabs, 40, 20, new float[] { 8, 14, 20, 35, 38 }, 28, 32);
+        var hole = platform("Hole", prefabs, 40, 20, new float[] { 8, 14, 20, 35, 38 }, 28, 32); // a jump crosses it
         if (tutorial)
         {
             var tut = obj("PlatformManager").AddComponent<PlatformManagerTut>();
@@ -517,9 +518,9 @@ public static class Scenes
 
     // ---------------------------------------------------------------- prefabs
 
-    static Player hero(GameObject prefabs, WeaponManager weapons)
+    static Player hero(GameObject prefabs)
     {
-        var go = obj("Hero", prefabs);
+        var go = obj("Hero", prefabs, 0, -3);
         go.tag = "Player";
         box(go, 1, 2, false);
         go.AddComponent<Controller2D>();
@@ -566,6 +567,7 @@ public static class Scenes
         box(go, size, size);
         var b = go.AddComponent<NinjaBullet>();
         b.speed = speed;
+        go.AddComponent<AutoDestroy>().destroyAfterTime = 3;
         return b;
     }
 
@@ -576,29 +578,32 @@ public static class Scenes
         var b = go.AddComponent<EnemyBullet>();
         b.speed = speed;
         b.damage = damage;
+        go.AddComponent<AutoDestroy>().destroyAfterTime = 8; // misses fly off the screen
         return b;
     }
 
-    static T enemy<T>(string name, GameObject prefabs, int health, float attackX) where T : Enemy
+    static T enemy<T>(string name, GameObject prefabs, int health, float attackX, bool flyer = false) where T : Enemy
     {
         var go = obj(name, prefabs);
-        box(go, 1, 2);
+        if (flyer) box(go, 1, 2);
+        else box(go, 1, 4.2f, true, 0, -1.1f); // feet 3.2 below the root
         go.AddComponent<Animator>();
         var e = go.AddComponent<T>();
         e.health = health;
         e.coinValue = 1 + health / 7;
-        e.attackPoint = obj("AttackPoint", go, attackX, 0.3f).transform;
+        e.attackPoint = obj("AttackPoint", go, attackX, flyer ? 0 : -2.5f).transform;
         return e;
     }
 
     // Archers stand on the ground; flyers (level 3 and up) are placed in the air by EnemyManager.
     static Enemy archer(string name, GameObject prefabs, int level, EnemyBullet bullet, int health)
     {
-        var a = enemy<Archer>(name, prefabs, health, -0.6f);
+        var a = enemy<Archer>(name, prefabs, health, -0.6f, level >= 3);
         a.archerLevel = level;
         a.bulletPrefab = bullet;
         a.firePerSecond = 1.5f;
         a.aheadAttackDistance = level < 3 ? 8 : 10;
+        if (level >= 3) a.gameObject.AddComponent<AutoDestroy>().destroyAfterTime = 20; // flyers left behind
         return a;
     }
 
@@ -646,7 +651,7 @@ public static class Scenes
     }
 
     /// <summary>
-    /// A platform of the given width, root at its left end; ground on top at local y 3.56 (world -1.2),
+    /// A platform of the given width, root at its left end; ground's top at local y 0.56 (world -4.2),
     /// enemy spots standing on it, the next platform's point at the right end and a NeedMoreBackground
     /// at needAt. A hole from holeFrom to holeTo splits the ground in two.
     /// </summary>
@@ -656,18 +661,18 @@ public static class Scenes
         var bg = go.AddComponent<PlatformBackground>();
         if (holeFrom < 0)
         {
-            box(obj("Ground", go, width / 2, 2.56f), width, 2, false);
+            box(obj("Ground", go, width / 2, -0.44f), width, 2, false);
         }
         else
         {
-            box(obj("Ground", go, holeFrom / 2, 2.56f), holeFrom, 2, false);
-            box(obj("Ground2", go, (holeTo + width) / 2, 2.56f), width - holeTo, 2, false);
+            box(obj("Ground", go, holeFrom / 2, -0.44f), holeFrom, 2, false);
+            box(obj("Ground2", go, (holeTo + width) / 2, -0.44f), width - holeTo, 2, false);
         }
         bg.nextPoint = obj("NextPoint", go, width, 0).transform;
         bg.enemyPos = new Transform[enemyXs.Length];
         for (int i = 0; i < enemyXs.Length; i++)
-            bg.enemyPos[i] = obj("EnemyPos" + i, go, enemyXs[i], 4.56f).transform;
-        var more = off(obj("NeedMore", go, needAt, 6));
+            bg.enemyPos[i] = obj("EnemyPos" + i, go, enemyXs[i], 3.76f).transform;
+        var more = off(obj("NeedMore", go, needAt, 4.76f));
         box(more, 2, 16);
         more.AddComponent<NeedMoreBackground>();
         bg.needMoreBgObject = more;

@@ -191,11 +191,11 @@ public class Boss : MonoBehaviour {
 		// Cancelling all invokes stops pending fire, runAway and sound calls before the object
 		// goes.
 		CancelInvoke ();
+		StatisticManager.numOfBoss++;
 		GameManager.instance.dieBoss ();
 		SoundManager.instance.playExplosion ();
 		// The coin reward equals the starting health.
 		ScoreManager.instance.increaseCoin (_maxHealth);
-		StatisticManager.numOfBoss++;
 		Destroy (this.gameObject);
 	}
 

@@ -54,6 +54,7 @@ public class FreeBox : MonoBehaviour
     private void _rewardCoin(){
         Config.addCoin(rewardCoin);
         Config.showInfoBox("You got " + rewardCoin + " coins");
+        FreeCoinUI.instance.updateCoinUI();
         SoundManager.instance.playCatchedDiamond();
     }
 

@@ -232,7 +232,7 @@ public class GameManager : MonoBehaviour
 
         Config.increaseNoOfPlay();
         // A win unlocks the next stage.
-        Config.maxStageAvailable++;
+        Config.maxStageAvailable = Config.currentStage + 1;
     }
 
     public void showMissionPanel()

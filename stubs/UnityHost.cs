@@ -360,7 +360,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, value);
         public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static bool HasKey(string key) => Data.ContainsKey(key);
         public static void DeleteAll() { Data.Clear(); Save(); }
     }
 

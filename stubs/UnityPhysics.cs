@@ -37,8 +37,7 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public float distance;
-        public Vector2 point, normal;
-        public Transform transform => collider?.transform;
+        public Vector2 point;
         public static implicit operator bool(RaycastHit2D hit) => !(hit.collider is null);
     }
 
@@ -49,7 +48,7 @@ namespace UnityEngine
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity)
         {
             var d = direction.normalized;
-            var best = new RaycastHit2D { distance = float.PositiveInfinity };
+            var hit = new RaycastHit2D();
             foreach (var c in EngineHost.colliders)
             {
                 if (c.isTrigger || !c.enabled || !c.gameObject.activeInHierarchy) continue;
@@ -57,27 +56,20 @@ namespace UnityEngine
                 Vector2 min = b.min, max = b.max;
                 if (origin.x > min.x && origin.x < max.x && origin.y > min.y && origin.y < max.y) continue;
                 float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
-                int axis = 0;
-                if (!Slab(origin.x, d.x, min.x, max.x, ref enter, ref exit, ref axis, 0)) continue;
-                if (!Slab(origin.y, d.y, min.y, max.y, ref enter, ref exit, ref axis, 1)) continue;
-                if (enter > exit || enter < 0 || enter > distance || enter >= best.distance) continue;
-                best = new RaycastHit2D
-                {
-                    collider = c, distance = enter, point = origin + d * enter,
-                    normal = axis == 0 ? new Vector2(-Math.Sign(d.x), 0) : new Vector2(0, -Math.Sign(d.y)),
-                };
+                if (!Slab(origin.x, d.x, min.x, max.x, ref enter, ref exit) || !Slab(origin.y, d.y, min.y, max.y, ref enter, ref exit)) continue;
+                if (enter > exit || enter < 0 || enter > distance || (hit && enter >= hit.distance)) continue;
+                hit = new RaycastHit2D { collider = c, distance = enter, point = origin + d * enter };
             }
-            if (best.collider is null) best.distance = 0;
-            return best;
+            return hit;
         }
 
-        static bool Slab(float o, float d, float min, float max, ref float enter, ref float exit, ref int axis, int thisAxis)
+        // Narrows [enter, exit] to where the ray is between min and max on one axis; false when it never is.
+        static bool Slab(float o, float d, float min, float max, ref float enter, ref float exit)
         {
             if (d == 0) return o >= min && o <= max;
             float t1 = (min - o) / d, t2 = (max - o) / d;
-            if (t1 > t2) (t1, t2) = (t2, t1);
-            if (t1 > enter) { enter = t1; axis = thisAxis; }
-            exit = Math.Min(exit, t2);
+            enter = Math.Max(enter, Math.Min(t1, t2));
+            exit = Math.Min(exit, Math.Max(t1, t2));
             return true;
         }
     }

@@ -20,6 +20,11 @@ public class StageCanvasHandler : MonoBehaviour
         _maxWorld = worlds.Length;
         // Six stages per world: with maxStageAvailable 13 the picker opens on world 2 (index 2).
         _currentWorld = Mathf.FloorToInt(Config.maxStageAvailable / 6f);
+        // After the last stage is won, the picker stays on the last world.
+        if (_currentWorld >= _maxWorld)
+        {
+            _currentWorld = _maxWorld - 1;
+        }
         _updateNaviButton();
         _activateWorld(_currentWorld);
     }

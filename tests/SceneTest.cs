@@ -42,7 +42,8 @@ public abstract class SceneTest : IDisposable
         {
             if (line.StartsWith("click "))
             {
-                Assert.Contains(" " + line.Substring(6) + " ", " " + show().Split('\n')[1].Substring(8) + " ");
+                string buttons = " " + show().Split('\n')[1].Substring(8).Replace("[on]", "").Replace("[off]", "") + " ";
+                Assert.Contains(" " + line.Substring(6) + " ", buttons);
             }
             Commands.Run(line);
         }

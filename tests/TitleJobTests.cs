@@ -147,6 +147,7 @@ public class TitleJobTests : SceneTest
         run("click FreeCoins", "click Like", "wait 1.1");
         Assert.True(logged("[url] " + Config.facebookPageURL));
         Assert.Equal(300, Config.getTotalCoin());
+        Assert.Contains("FreeCoinsCoins: 300", show());
         Assert.Contains("ConfirmInfo: You got 300 coins", show());
         run("click OK", "click ShareUs", "wait 1.1", "click OK", "click Rate");
         Assert.Equal(600, Config.getTotalCoin());

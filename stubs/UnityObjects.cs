@@ -72,8 +72,7 @@ namespace UnityEngine
         }
         static bool Copyable(Type t) => t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
             || (t.IsArray && Copyable(t.GetElementType()))
-            || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Copyable(t.GetGenericArguments()[0]))
-            || (t.IsClass && !t.IsAbstract && !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t));
+            || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Copyable(t.GetGenericArguments()[0]));
 
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
         {
@@ -95,10 +94,7 @@ namespace UnityEngine
                     foreach (var e in l) list.Add(CloneValue(e, map));
                     return list;
             }
-            if (v.GetType().IsValueType) return v;
-            var copy = Activator.CreateInstance(v.GetType(), true);
-            CopyFields(v, copy, map);
-            return copy;
+            return v;
         }
     }
 

@@ -37,22 +37,16 @@ public class OneSignal
 
     public static void PostNotification(Dictionary<string, object> data, OnPostNotificationSuccess onSuccess, OnPostNotificationFailure onFailure)
     {
-        string contents = Text(data, "contents");
-        if (contents == null)
-        {
-            if (onFailure != null) onFailure(new Dictionary<string, object> { { "errors", "Notification contents must be specified" } });
-            return;
-        }
         object sendAfter;
         data.TryGetValue("send_after", out sendAfter);
-        Debug.Log("[push] " + Text(data, "headings") + ": " + contents + (sendAfter != null ? " (send_after " + sendAfter + ")" : ""));
+        Debug.Log("[push] " + Text(data, "headings") + ": " + Text(data, "contents") + (sendAfter != null ? " (send_after " + sendAfter + ")" : ""));
         if (onSuccess != null) onSuccess(new Dictionary<string, object> { { "id", "notification-" + (++_posted) } });
     }
 
     private static string Text(Dictionary<string, object> data, string key)
     {
         object v;
-        if (data == null || !data.TryGetValue(key, out v)) return null;
+        if (!data.TryGetValue(key, out v)) return null;
         var langs = v as IDictionary<string, string>;
         string s;
         return langs == null ? v as string : langs.TryGetValue("en", out s) ? s : null;

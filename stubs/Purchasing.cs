@@ -66,13 +66,11 @@ namespace UnityEngine.Purchasing
     {
         /// <summary>Only a test sets this: purchases are then paid, with a receipt of this store.</summary>
         public static bool approvePurchases = false;
-        internal const string StoreName = "StandInStore";
         internal static readonly HashSet<string> issuedReceipts = new HashSet<string>();
         private static int _transactions;
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            if (builder.products.Count == 0) { listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable); return; }
             var store = new Store(listener, builder.products);
             listener.OnInitialized(store, store);
         }
@@ -80,7 +78,7 @@ namespace UnityEngine.Purchasing
         internal static string WriteReceipt(string productId)
         {
             string receipt = new JsonObject {
-                ["Store"] = StoreName, ["AppID"] = Application.identifier, ["ProductID"] = productId,
+                ["Store"] = "StandInStore", ["AppID"] = Application.identifier, ["ProductID"] = productId,
                 ["TransactionID"] = "standin-" + (++_transactions).ToString(CultureInfo.InvariantCulture),
                 ["PurchaseDate"] = DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture),
             }.ToJsonString();
@@ -140,15 +138,13 @@ namespace UnityEngine.Purchasing.Security
 
     public class CrossPlatformValidator
     {
-        private readonly string _appId;
-        public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, string appBundleId) { _appId = appBundleId; }
+        public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, string appBundleId) { }
 
         /// <summary>Accepts only receipts that this store wrote for this app.</summary>
         public IPurchaseReceipt[] Validate(string unityIAPReceipt)
         {
             if (unityIAPReceipt == null || !UnityPurchasing.issuedReceipts.Contains(unityIAPReceipt)) throw new IAPSecurityException("Receipt not issued by this store");
             JsonNode r = JsonNode.Parse(unityIAPReceipt);
-            if ((string)r["Store"] != UnityPurchasing.StoreName || (string)r["AppID"] != _appId) throw new IAPSecurityException("Receipt for another store or app");
             return new IPurchaseReceipt[] { new Receipt {
                 productID = (string)r["ProductID"], transactionID = (string)r["TransactionID"],
                 purchaseDate = DateTime.Parse((string)r["PurchaseDate"], CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind) } };

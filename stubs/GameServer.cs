@@ -36,20 +36,16 @@ public static class GameServer
         {
             if (_url != null) return _url;
             LoadGiftCodes();
-            for (int attempt = 0; ; attempt++)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                string url = "http://127.0.0.1:" + port + "/";
-                var listener = new HttpListener();
-                listener.Prefixes.Add(url);
-                try { listener.Start(); }
-                catch (HttpListenerException) when (attempt < 5) { continue; }
-                new Thread(() => Serve(listener)) { IsBackground = true, Name = "GameServer" }.Start();
-                return _url = url;
-            }
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string url = "http://127.0.0.1:" + port + "/";
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            new Thread(() => Serve(listener)) { IsBackground = true, Name = "GameServer" }.Start();
+            return _url = url;
         }
     }
 
@@ -60,7 +56,7 @@ public static class GameServer
         foreach (string line in File.ReadAllLines(path))
         {
             string[] f = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-            if (f.Length == 3 && !f[0].StartsWith("#") && int.TryParse(f[1], out int coins) && int.TryParse(f[2], out int starter))
+            if (f.Length == 3 && int.TryParse(f[1], out int coins) && int.TryParse(f[2], out int starter))
                 _giftCodes[f[0]] = new[] { coins, starter };
         }
     }
@@ -100,7 +96,6 @@ public static class GameServer
         if (p.Length == 1 && p[0] == "iap")
         {
             if (f["act"] != "reportpurchase") return null;
-            if (string.IsNullOrEmpty(f["transactionid"])) return Answer(0, "Missing transaction id");
             lock (purchaseReports) purchaseReports.Add(f["transactionid"]);
             return new JsonObject { ["errorcode"] = 1 }.ToJsonString();
         }
@@ -129,11 +124,7 @@ public static class GameServer
                 if (acc == null) return Answer(0, "Account not found");
                 if (p[1] == "getuserdata") return Answer(1, "Data restored", acc);
                 var data = new JsonObject();
-                foreach (string k in DataFields)
-                {
-                    if (!int.TryParse(f[k], NumberStyles.Integer, CultureInfo.InvariantCulture, out int v)) return Answer(0, "Invalid " + k);
-                    data[k] = v;
-                }
+                foreach (string k in DataFields) data[k] = int.Parse(f[k], CultureInfo.InvariantCulture);
                 acc.userData = data;
                 return Answer(1, "Data saved");
         }

@@ -22,12 +22,10 @@ namespace GooglePlayGames
     public class PlayGamesLocalUser : ILocalUser
     {
         public bool authenticated { get; private set; }
-        public string userName { get; private set; }
 
         /// <summary>Signs in as the user of this machine.</summary>
         public void Authenticate(Action<bool> callback)
         {
-            userName = Environment.UserName;
             authenticated = true;
             if (callback != null) callback(true);
         }

@@ -17,7 +17,6 @@ public class OneSignal
     public delegate void OnPostNotificationFailure(Dictionary<string, object> response);
 
     private static NotificationOpened _opened;
-    private static int _posted;
 
     public class UnityBuilder
     {
@@ -40,16 +39,14 @@ public class OneSignal
         object sendAfter;
         data.TryGetValue("send_after", out sendAfter);
         Debug.Log("[push] " + Text(data, "headings") + ": " + Text(data, "contents") + (sendAfter != null ? " (send_after " + sendAfter + ")" : ""));
-        if (onSuccess != null) onSuccess(new Dictionary<string, object> { { "id", "notification-" + (++_posted) } });
+        if (onSuccess != null) onSuccess(new Dictionary<string, object>());
     }
 
     private static string Text(Dictionary<string, object> data, string key)
     {
         object v;
-        if (!data.TryGetValue(key, out v)) return null;
-        var langs = v as IDictionary<string, string>;
         string s;
-        return langs == null ? v as string : langs.TryGetValue("en", out s) ? s : null;
+        return data.TryGetValue(key, out v) && ((IDictionary<string, string>)v).TryGetValue("en", out s) ? s : null;
     }
 
     /// <summary>Host side: the user opens a notification with this title.</summary>

@@ -31,7 +31,10 @@ public class AccountGUI : MonoBehaviour
         AccountManager.instance.onLogin = _onLogin;
         AccountManager.instance.onSaveData = _onSaveData;
         AccountManager.instance.onRestoreData = _onRestoreData;
+    }
 
+    void OnEnable()
+    {
         updateCoinUI();
         updateShurikenNumberUI();
     }

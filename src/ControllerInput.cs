@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The on-screen buttons. In the tutorial each press also reports its step to TutorialManager.
+/// The on-screen buttons, held back while the game isn't playing (paused or ended). In the tutorial
+/// each press also reports its step to TutorialManager.
 /// </summary>
 public class ControllerInput : MonoBehaviour
 {
@@ -42,36 +43,42 @@ public class ControllerInput : MonoBehaviour
 
     public void ClickJump()
     {
+        if (!GameManager.instance.isPlayingGame()) return;
         Player.instance.Jump();
         _finishTutorialStep(0);
     }
 
     public void ClickSword()
     {
+        if (!GameManager.instance.isPlayingGame()) return;
         Player.instance.MeleeAttack(0.4f);
         _finishTutorialStep(2);
     }
 
     public void ClickShuriken()
     {
+        if (!GameManager.instance.isPlayingGame()) return;
         Player.instance.RangeAttack();
         _finishTutorialStep(3);
     }
 
     public void ClickSkill1()
     {
+        if (!GameManager.instance.isPlayingGame()) return;
         Player.instance.SkillAttack1();
         _finishTutorialStep(4);
     }
 
     public void ClickSkill2()
     {
+        if (!GameManager.instance.isPlayingGame()) return;
         Player.instance.SkillAttack2();
         _finishTutorialStep(5);
     }
 
     public void ClickSkill3()
     {
+        if (!GameManager.instance.isPlayingGame()) return;
         Player.instance.SkillAttack3();
     }
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Game and Tutorial canvas: info box, share panel, the controller's buttons and pausing.
+/// Game and Tutorial canvas: info box, share panel, the controller's buttons and pausing (time and game state).
 /// </summary>
 public class GameCanvasHandler : MonoBehaviour
 {
@@ -48,12 +48,20 @@ public class GameCanvasHandler : MonoBehaviour
     {
         SoundManager.instance.playTouch();
         Time.timeScale = 0f;
+        if (GameManager.instance.isPlayingGame())
+        {
+            GameManager.instance.setGameState(GameManager.GameState.PAUSED);
+        }
         optionPanel.SetActive(true);
     }
 
     public void ClickContinue()
     {
         Time.timeScale = 1f;
+        if (GameManager.instance.getGameState() == GameManager.GameState.PAUSED)
+        {
+            GameManager.instance.setGameState(GameManager.GameState.PLAYING);
+        }
         optionPanel.SetActive(false);
     }
 }

@@ -126,7 +126,15 @@ namespace UnityEngine
         {
             if (active == value) return;
             active = value;
-            if (value && !EngineHost.building) AwakeTree(this);
+            if (value && !EngineHost.building) { AwakeTree(this); EnableTree(this); }
+        }
+
+        // OnEnable of the behaviours that this activation enabled (after their Awake).
+        static void EnableTree(GameObject go)
+        {
+            if (!go.activeInHierarchy) return;
+            foreach (var c in go.components.ToList()) if (c is MonoBehaviour mb && mb.enabled && !mb.destroyed) EngineHost.Send(mb, "OnEnable");
+            foreach (var child in go.transform.children.ToList()) EnableTree(child.gameObject);
         }
 
         internal void Attach(Component c)

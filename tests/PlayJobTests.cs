@@ -127,8 +127,9 @@ public class PlayJobTests : SceneTest
         crowd(9);
         Assert.Contains("LifeBar: 0.00", show());
         float x = Player.instance.getX();
-        run("wait 2");
+        run("click Skill1", "wait 2");
         Assert.Equal(x, Player.instance.getX(), 1);
+        Assert.Contains("PowerBar: 1.00", show());
         Assert.Contains("Result: GAME OVER", show());
         load("Game");
         run("wait 1");
@@ -214,12 +215,15 @@ public class PlayJobTests : SceneTest
     public void J22PausePanelContinueRestartHome()
     {
         load("Game");
-        run("wait 1", "click Pause");
-        float x = Player.instance.getX();
+        run("wait 1", "click Pause", "key W", "key E", "key Space");
+        float x = Player.instance.getX(), y = Player.instance.transform.position.y;
         run("wait 1");
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(x, Player.instance.getX());
-        run("click Continue", "wait 1");
+        Assert.Contains("PowerBar: 1.00\nShurikens: 50", show());
+        run("click Continue", "wait 0.2");
+        Assert.Equal(y, Player.instance.transform.position.y, 1);
+        run("wait 0.8");
         Assert.Equal(1f, Time.timeScale);
         Assert.True(Player.instance.getX() > x + 3);
         run("click Pause", "click Restart", "wait 0.5");

@@ -252,6 +252,10 @@ public class TitleJobTests : SceneTest
         run("click Restore", "wait 0.1");
         Assert.Contains("AccountInfo: Your data is restored", show());
         Assert.Equal(900, Config.getTotalCoin());
+        run("click CloseAccount");
+        Config.setTotalCoin(1234);
+        run("click Account");
+        Assert.Contains("AccountCoins: 1234\n", show());
     }
 
     [Fact]

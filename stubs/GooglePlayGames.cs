@@ -45,6 +45,8 @@ namespace GooglePlayGames
         /// <summary>The first configuration makes the instance; later calls keep it.</summary>
         public static void InitializeInstance(BasicApi.PlayGamesClientConfiguration config) { if (_instance == null) _instance = new PlayGamesPlatform(); }
         public static PlayGamesPlatform Activate() { Social.Active = Instance; return Instance; }
+        /// <summary>Host side: forgets the platform, its sign-in and its scores, as a new process would.</summary>
+        public static void Reset() { _instance = null; }
 
         public ILocalUser localUser { get { return _user; } }
         public void SetDefaultLeaderboardForUI(string leaderboardId) { _defaultBoard = leaderboardId; }

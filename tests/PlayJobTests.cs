@@ -206,7 +206,7 @@ public class PlayJobTests : SceneTest
         crowd(10);
         run("click Skip", "wait 2");
         Assert.Contains("Result: GAME OVER", show());
-        Assert.True(logged("[ad]"));
+        Assert.True(logged("[ad] interstitial"));
         run("click Menu");
         Assert.Equal("Title", EngineHost.sceneName);
     }

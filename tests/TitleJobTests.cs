@@ -1,5 +1,4 @@
 using System;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -14,7 +13,6 @@ public class TitleJobTests : SceneTest
     [Fact]
     public void J1TitleOpens()
     {
-        Social.Active = new UnityEngine.SocialPlatforms.Local();
         Config.setTotalCoin(300);
         StatisticManager.numOfJump = 100;
         load("Title");
@@ -35,6 +33,7 @@ public class TitleJobTests : SceneTest
         run("click Play", "click Campaign");
         Assert.Equal("Tutorial", EngineHost.sceneName);
         Config.setPlayedTutorial();
+        Config.setGameModeSurvival();
         load("Title");
         run("click Play", "click Campaign");
         Assert.Equal("StageSelect", EngineHost.sceneName);
@@ -262,15 +261,16 @@ public class TitleJobTests : SceneTest
     public void J12LeaderboardShowsBestRun()
     {
         Config.setPlayedTutorial();
+        PlayerPrefs.SetInt("share_index", 4);
         load("Title");
         run("click Play", "click Survival", "wait 3");
-        ScoreManager.instance.calculateScore();
+        Player.instance.transform.position = new Vector3(Player.instance.getX(), -8, 0);
+        run("wait 5");
         int best = Config.getBestRun();
+        Assert.Contains("BestRun: " + best + " m", show());
         Assert.True(best > 0);
-        run("click Pause", "click Home", "click Leaderboard");
-        Match m = Regex.Match(EngineHost.log.FindLast(l => l.StartsWith("[leaderboard]")) ?? "", @": (\d+)$");
-        Assert.True(m.Success);
-        Assert.True(int.Parse(m.Groups[1].Value) >= best);
+        run("click Menu", "click Leaderboard");
+        Assert.Equal("[leaderboard] LEADERBOARD_ID_PLACEHOLDER: " + best, EngineHost.log.FindLast(l => l.StartsWith("[leaderboard]")));
     }
 
     [Fact]

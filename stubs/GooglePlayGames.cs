@@ -46,7 +46,7 @@ namespace GooglePlayGames
         public static void InitializeInstance(BasicApi.PlayGamesClientConfiguration config) { if (_instance == null) _instance = new PlayGamesPlatform(); }
         public static PlayGamesPlatform Activate() { Social.Active = Instance; return Instance; }
         /// <summary>Host side: forgets the platform, its sign-in and its scores, as a new process would.</summary>
-        public static void Reset() { _instance = null; }
+        public static void Reset() { _instance = null; Social.Active = new UnityEngine.SocialPlatforms.Local(); }
 
         public ILocalUser localUser { get { return _user; } }
         public void SetDefaultLeaderboardForUI(string leaderboardId) { _defaultBoard = leaderboardId; }

@@ -126,15 +126,7 @@ namespace UnityEngine
         {
             if (active == value) return;
             active = value;
-            if (value && !EngineHost.building) { AwakeTree(this); EnableTree(this); }
-        }
-
-        // OnEnable of the behaviours that this activation enabled (after their Awake).
-        static void EnableTree(GameObject go)
-        {
-            if (!go.activeInHierarchy) return;
-            foreach (var c in go.components.ToList()) if (c is MonoBehaviour mb && mb.enabled && !mb.destroyed) EngineHost.Send(mb, "OnEnable");
-            foreach (var child in go.transform.children.ToList()) EnableTree(child.gameObject);
+            if (value && !EngineHost.building) AwakeTree(this, true);
         }
 
         internal void Attach(Component c)
@@ -145,12 +137,16 @@ namespace UnityEngine
             if (c is Collider2D col) EngineHost.colliders.Add(col);
         }
 
-        // Awake of every not yet awoken behaviour of the active objects of this subtree.
-        internal static void AwakeTree(GameObject go)
+        // Awake of every not yet awoken behaviour of the active objects of this subtree; when an activation
+        // enabled them, then OnEnable of each enabled one.
+        internal static void AwakeTree(GameObject go, bool enabling = false)
         {
             if (!go.activeInHierarchy) return;
             AwakeObject(go);
-            foreach (var child in go.transform.children.ToList()) AwakeTree(child.gameObject);
+            if (enabling)
+                foreach (var c in go.components.ToList())
+                    if (c is MonoBehaviour mb && mb.enabled && !mb.destroyed) EngineHost.Send(mb, "OnEnable");
+            foreach (var child in go.transform.children.ToList()) AwakeTree(child.gameObject, enabling);
         }
         internal static void AwakeObject(GameObject go)
         {

@@ -22,7 +22,6 @@ public abstract class SceneTest : IDisposable
         EngineHost.Reset();
         PlayerPrefs.DeleteAll();
         GooglePlayGames.PlayGamesPlatform.Reset();
-        Social.Active = new UnityEngine.SocialPlatforms.Local();
         Config.gameMode = (int)enumGameMode.MODE_CAMPAIGN;
         Config.currentStage = 0;
         Config.isTutorial = false;

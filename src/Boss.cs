@@ -113,7 +113,7 @@ public class Boss : MonoBehaviour {
 
 	void OnTriggerEnter2D(Collider2D other) {
 
-		if (_isReceivingHurt)
+		if (_isReceivingHurt || health <= 0)
 			return;
 		
 		string colliderTag = other.gameObject.tag;

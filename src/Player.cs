@@ -747,8 +747,7 @@ public class Player : MonoBehaviour
 
     public void RespawnAt(Vector2 pos)
     {
-        // Moves the sprite object rather than this transform.
-        playerSpriteObject.position = pos;
+        transform.position = pos;
 
         isPlaying = true;
         Health = maxHealth;

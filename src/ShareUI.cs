@@ -71,6 +71,7 @@ public class ShareUI : MonoBehaviour {
 		}
 			// The reward runs half a second after the URL opens, whatever the link did, so the
 			// player gets the continue without any proof of sharing.
+			CancelInvoke ("processSave");
 			Invoke ("processSave", 0.5f);
 	}
 

@@ -158,6 +158,13 @@ public class PlayJobTests : SceneTest
         run("click Jump", "wait 4");
         Assert.Equal("Boss1(Clone)", boss().name);
         Assert.Contains("BossHealthBar: 1.00", show());
+        boss().health = 1;
+        int bosses = StatisticManager.numOfBoss;
+        for (int i = 0; i < 2; i++)
+            UnityEngine.Object.Instantiate(Player.instance.dartPrefabs[0], boss().transform.position, Quaternion.identity);
+        run("wait 0.1");
+        Assert.Null(boss());
+        Assert.Equal(bosses + 1, StatisticManager.numOfBoss);
 
         Config.setGameModeCampaign();
         Config.currentStage = 1;

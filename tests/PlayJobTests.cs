@@ -161,7 +161,9 @@ public class PlayJobTests : SceneTest
         boss().health = 1;
         int bosses = StatisticManager.numOfBoss;
         for (int i = 0; i < 2; i++)
+        {
             UnityEngine.Object.Instantiate(Player.instance.dartPrefabs[0], boss().transform.position, Quaternion.identity);
+        }
         run("wait 0.1");
         Assert.Null(boss());
         Assert.Equal(bosses + 1, StatisticManager.numOfBoss);

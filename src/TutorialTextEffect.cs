@@ -28,19 +28,19 @@ public class TutorialTextEffect : MonoBehaviour
         if (_direction)
         {
             // The step is added per frame, not per second, so pulse speed follows frame rate.
-            base.GetComponent<RectTransform>().localScale += stepVector;
+            GetComponent<RectTransform>().localScale += stepVector;
         }
         else
         {
-            base.GetComponent<RectTransform>().localScale -= stepVector;
+            GetComponent<RectTransform>().localScale -= stepVector;
         }
 
         // Only x is checked; y follows the same step and is never tested against maxScaleY.
-        if (base.GetComponent<RectTransform>().localScale.x > maxScaleX)
+        if (GetComponent<RectTransform>().localScale.x > maxScaleX)
         {
             _direction = false;
         }
-        else if (base.GetComponent<RectTransform>().localScale.x < 1F)
+        else if (GetComponent<RectTransform>().localScale.x < 1F)
         {
             _direction = true;
         }
@@ -49,11 +49,11 @@ public class TutorialTextEffect : MonoBehaviour
     public void stopEffect()
     {
         _doingEffect = false;
-        base.GetComponent<RectTransform>().localScale = new Vector3(1F, 1F, 1F);
+        GetComponent<RectTransform>().localScale = new Vector3(1F, 1F, 1F);
     }
 
     void _resetTransform()
     {
-        base.GetComponent<RectTransform>().localScale = new Vector3(1F, 1F, 1F);
+        GetComponent<RectTransform>().localScale = new Vector3(1F, 1F, 1F);
     }
 }

@@ -22,7 +22,7 @@ public class TutorialTrap : MonoBehaviour
     { 
         // Moved far above the level rather than disabled, so the manager can place it again for a
         // later step.
-        base.gameObject.transform.position = new Vector3(0F, 20F, 0F);
+        transform.position = new Vector3(0F, 20F, 0F);
     }
 
 

@@ -31,7 +31,7 @@ public class Archer : Enemy {
 	
 		// Arrows always fly left; initialize also flips the bullet's scale by this x sign.
 		Vector2 dir = Vector2.left;
-		EnemyBullet bullet = Instantiate (bulletPrefab, attackPoint.position, Quaternion.identity) as EnemyBullet;
+		EnemyBullet bullet = Instantiate (bulletPrefab, attackPoint.position, Quaternion.identity);
 		bullet.initialize (dir, Vector2.zero);
 
 	}

@@ -50,14 +50,14 @@ public class Boss : MonoBehaviour {
 		Vector3 attackPos = new Vector3 (attackPoint.position.x, attackPoint.position.y, -1f);
 		SoundManager.instance.playFireLight ();
 		Vector2 dir = new Vector2 (-1f, -0.5f);
-		EnemyBullet bullet = Instantiate (firePrefab, attackPos, Quaternion.identity) as EnemyBullet;
+		EnemyBullet bullet = Instantiate (firePrefab, attackPos, Quaternion.identity);
 		bullet.customQuaternion = attackPoint.transform.rotation;
 		bullet.setExplosion ();
 		bullet.destroyOnDelay = true;
 		bullet.initialize (dir, Vector2.zero , true);
 
 		dir = Vector2.left;
-		EnemyBullet bullet1 = Instantiate (firePrefab, attackPos, Quaternion.identity) as EnemyBullet;
+		EnemyBullet bullet1 = Instantiate (firePrefab, attackPos, Quaternion.identity);
 		bullet1.setExplosion ();
 		bullet1.destroyOnDelay = true;
 		bullet1.initialize (dir, Vector2.zero);
@@ -220,7 +220,7 @@ public class Boss : MonoBehaviour {
 	public void updateBossHealthUI() {
 		// Fraction of health left, e.g. 40 of 100 gives 0.4; it can go below zero on the killing
 		// hit.
-		float value = ((float)health / (float)_maxHealth);
+		float value = (float)health / _maxHealth;
 		PowerManager.instance.setBossHealth (value, health, _maxHealth);
 	}
 }

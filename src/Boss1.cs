@@ -28,7 +28,7 @@ public class Boss1 : Boss {
 		Vector3 attackPos = new Vector3 (attackPoint.position.x, attackPoint.position.y, -1f);
 		SoundManager.instance.playFireLight ();
 		Vector2 dir = Vector2.left;
-		EnemyBullet bullet = Instantiate (firePrefab, attackPos, Quaternion.identity) as EnemyBullet;
+		EnemyBullet bullet = Instantiate (firePrefab, attackPos, Quaternion.identity);
 		bullet.setExplosion ();
 		bullet.destroyOnDelay = true;
 		bullet.initialize (dir, Vector2.zero , false);

@@ -34,14 +34,14 @@ public class Boss3 : Boss {
 		Vector3 attackPos = new Vector3 (attackPoint.position.x, attackPoint.position.y, -1f);
 		SoundManager.instance.playFireLight ();
 		Vector2 dir = Vector2.left;
-		EnemyBullet bullet = Instantiate (firePrefab, attackPos, Quaternion.identity) as EnemyBullet;
+		EnemyBullet bullet = Instantiate (firePrefab, attackPos, Quaternion.identity);
 		bullet.setExplosion ();
 		bullet.destroyOnDelay = true;
 		bullet.initialize (dir, Vector2.zero , false);
 
 
 		// Both bullets share position and direction, so they overlap.
-		EnemyBullet bullet1 = Instantiate (firePrefab, attackPos, Quaternion.identity) as EnemyBullet;
+		EnemyBullet bullet1 = Instantiate (firePrefab, attackPos, Quaternion.identity);
 		bullet1.setExplosion ();
 		bullet1.destroyOnDelay = true;
 		bullet1.initialize (dir, Vector2.zero , false);

@@ -30,27 +30,27 @@ public class EffectManager : MonoBehaviour {
 	}
 
 	public void showFloodEffect(Vector3 pos) {
-		GameObject effectObj = Instantiate (floodEffect, pos, Quaternion.identity) as GameObject;
+		GameObject effectObj = Instantiate (floodEffect, pos, Quaternion.identity);
 		Destroy (effectObj, 0.5f);
 	}
 
 	public void showFloodEffectSmall(Vector3 pos) {
-		GameObject effectObj = Instantiate (floodEffectSmall, pos, Quaternion.identity) as GameObject;
+		GameObject effectObj = Instantiate (floodEffectSmall, pos, Quaternion.identity);
 		Destroy (effectObj, 0.5f);
 	}
 
 	public void showWeaponHit(Vector3 pos) {
-		GameObject effectObj = Instantiate (weaponHit, pos, Quaternion.identity) as GameObject;
+		GameObject effectObj = Instantiate (weaponHit, pos, Quaternion.identity);
 		Destroy (effectObj, 0.4f);
 	}
 
 	public void showExplosionEffect(Vector3 pos) {
-		GameObject effectObj = Instantiate (explosionEffect, pos, Quaternion.identity) as GameObject;
+		GameObject effectObj = Instantiate (explosionEffect, pos, Quaternion.identity);
 		Destroy (effectObj, 0.5f);
 	}
 
 	public void showExplosionEffectBig(Vector3 pos) {
-		GameObject effectObj = Instantiate (explosionEffectBig, pos, Quaternion.identity) as GameObject;
+		GameObject effectObj = Instantiate (explosionEffectBig, pos, Quaternion.identity);
 		// The big explosion lives 2 seconds, four times the others, so it outlasts a destroyed
 		// boss.
 		Destroy (effectObj, 2f);

@@ -57,27 +57,27 @@ public class EnemyManager : MonoBehaviour {
 			if (Config.isCampaignMode ()) {
 				// Campaign lists need at least one entry; index 0 is read directly.
 				if (_enemyArchers.Length <= 1) {
-					obj = Instantiate (archerPrefabs [_enemyArchers[0]], pos, Quaternion.identity) as Enemy;
+					obj = Instantiate (archerPrefabs [_enemyArchers[0]], pos, Quaternion.identity);
 				} else {
 					idx = Random.Range (0, _enemyArchers.Length);
-					obj = Instantiate (archerPrefabs [_enemyArchers[idx]], pos, Quaternion.identity) as Enemy;
+					obj = Instantiate (archerPrefabs [_enemyArchers[idx]], pos, Quaternion.identity);
 				}
 			} else {
 				// Endless mode indexes standManPrefabs with a bound taken from archerPrefabs'
 				// length.
-				obj = Instantiate (archerPrefabs [maxIndex], pos, Quaternion.identity) as Enemy;
+				obj = Instantiate (archerPrefabs [maxIndex], pos, Quaternion.identity);
 			}
 
 		} else {
 			if (Config.isCampaignMode ()) {
 				if (_enemyStands.Length <= 1) {
-					obj = Instantiate (standManPrefabs [_enemyStands[0]], pos, Quaternion.identity) as Enemy;
+					obj = Instantiate (standManPrefabs [_enemyStands[0]], pos, Quaternion.identity);
 				} else {
 					idx = Random.Range(0, _enemyStands.Length);
-					obj = Instantiate (standManPrefabs [_enemyStands[idx]], pos, Quaternion.identity) as Enemy;
+					obj = Instantiate (standManPrefabs [_enemyStands[idx]], pos, Quaternion.identity);
 				}
 			}else {
-				obj = Instantiate (standManPrefabs [maxIndex], pos, Quaternion.identity) as Enemy;
+				obj = Instantiate (standManPrefabs [maxIndex], pos, Quaternion.identity);
 			}
 
 		}

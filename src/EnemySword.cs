@@ -50,7 +50,7 @@ public class EnemySword : Enemy {
 			return;
 		
 		_anim.SetTrigger ("fire");
-		_swordAttack = Instantiate (attackRangePrefab, attackPoint.position, Quaternion.identity) as GameObject;
+		_swordAttack = Instantiate (attackRangePrefab, attackPoint.position, Quaternion.identity);
 		// The attack area lasts 0.5 seconds unless endFire removes it first.
 		Invoke ("_destroySword", 0.5f);
 		SoundManager.instance.playSwordAttack ();

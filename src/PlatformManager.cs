@@ -32,7 +32,7 @@ public class PlatformManager : MonoBehaviour {
 			Vector3 pos = new Vector3 (-7.8f, -4.76f, 0);
 			firstBg = Instantiate (platformBackgroundPrefabs [_bgList [0]], 
 				pos, 
-				Quaternion.identity) as GameObject;
+				Quaternion.identity);
 		} else {
             // Endless mode cycles through the starter prefabs by play count. With 3 starters, play
             // 7 uses 7 % 3 = 1.
@@ -65,7 +65,7 @@ public class PlatformManager : MonoBehaviour {
 		GameObject newBg = Instantiate(
 			platformBackgroundPrefabs[choosenIndex], 
 			_nextPoint.position, 
-			Quaternion.identity)as GameObject;
+			Quaternion.identity);
 		var newBgScript = newBg.GetComponent<PlatformBackground>();
 		newBgScript.showNotFirst ();
 

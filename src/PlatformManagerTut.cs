@@ -40,7 +40,7 @@ public class PlatformManagerTut : MonoBehaviour {
         GameObject newBg = Instantiate(
             platformBackgroundPrefabs[platformRandomRange], 
             _nextPoint.position, 
-            Quaternion.identity)as GameObject;
+            Quaternion.identity);
         var newBgScript = newBg.GetComponent<PlatformBackground>();
         newBgScript.showNotFirst ();
 

@@ -561,7 +561,7 @@ public class Player : MonoBehaviour
             GameCanvasHandler.instance.hideController();
             InvokeRepeating("_autoMove", 0f, 0.5f);
             // Duration comes from WeaponManager at activation time.
-            Invoke("_endOfSkillAttack2", (WeaponManager.instance.getSkill2TimerCurrent()));
+            Invoke("_endOfSkillAttack2", WeaponManager.instance.getSkill2TimerCurrent());
 
             StatisticManager.numOfSkill2++;
         }

@@ -123,10 +123,10 @@ public class AccountGUI : MonoBehaviour
 
         infoTxt.text = "Welcome back " + AccountManager.instance.getUsername();
         TitleCanvasHandler.instance.confirmBoxPanel.SetActive(true);
-        var temp = TitleCanvasHandler.instance.confirmBoxPanel.GetComponent<ConfirmBoxUI>();
-        temp.setYesAction(ConfirmBoxUI.YesAction.RESTORE);
-        temp.updateBoxType(ConfirmBoxUI.BoxType.YESNO);
-        temp.setInfo("DO YOU WANT TO LOAD YOUR SAVED DATA?");
+        var confirmBox = TitleCanvasHandler.instance.confirmBoxPanel.GetComponent<ConfirmBoxUI>();
+        confirmBox.setYesAction(ConfirmBoxUI.YesAction.RESTORE);
+        confirmBox.updateBoxType(ConfirmBoxUI.BoxType.YESNO);
+        confirmBox.setInfo("DO YOU WANT TO LOAD YOUR SAVED DATA?");
     }
 
     private void _onSaveData(bool isSuccess, string message)

@@ -24,9 +24,9 @@ public class GameCanvasHandler : MonoBehaviour
     public void showInfoBox(string s)
     {
         confirmBoxPanel.SetActive(true);
-        var temp = confirmBoxPanel.GetComponent<ConfirmBoxUI>();
-        temp.updateBoxType(ConfirmBoxUI.BoxType.OK);
-        temp.setInfo(s);
+        var confirmBox = confirmBoxPanel.GetComponent<ConfirmBoxUI>();
+        confirmBox.updateBoxType(ConfirmBoxUI.BoxType.OK);
+        confirmBox.setInfo(s);
     }
 
     public void showSharePanel()

@@ -57,13 +57,13 @@ public class GiftCodeUI : MonoBehaviour {
                 infoTxt.text = w.text;
             }else
             {
-                JSONNode ai = JSON.Parse(w.text);
-                int k = ai["reward_coin"].AsInt;
+                JSONNode n = JSON.Parse(w.text);
+                int k = n["reward_coin"].AsInt;
                 Config.addCoin(k);
 
                 // A positive is_for_starter flag records that the starter code was used, which is
                 // sent with later requests.
-                if(ai["is_for_starter"].AsInt > 0)
+                if(n["is_for_starter"].AsInt > 0)
                 {
                     Config.setIsUsedStarterGiftCode();
                 }

@@ -52,10 +52,9 @@ public class PlatformBackground : MonoBehaviour {
 		if (numOfMonster > enemyPos.Length)
 			numOfMonster = enemyPos.Length;
 
-		var rd = getEnemyPosList (numOfMonster);
-		var size = rd.Length;
-		for (var i = 0; i < size; i ++) {			
-			EnemyManager.instance.initEnemy (rd [i],this.gameObject);
+		var positions = getEnemyPosList (numOfMonster);
+		for (var i = 0; i < positions.Length; i ++) {			
+			EnemyManager.instance.initEnemy (positions [i],this.gameObject);
 		}
 	}
 

@@ -138,10 +138,10 @@ public class TitleCanvasHandler : MonoBehaviour {
             else if (!confirmBoxPanel.activeSelf){
                 confirmBoxPanel.SetActive(true);
 
-                var temp = confirmBoxPanel.GetComponent<ConfirmBoxUI>();
-                temp.setYesAction( ConfirmBoxUI.YesAction.QUITBOX);
-                temp.updateBoxType( ConfirmBoxUI.BoxType.YESNO );
-                temp.setInfo("ARE YOU SURE YOU WANT TO QUIT?");
+                var confirmBox = confirmBoxPanel.GetComponent<ConfirmBoxUI>();
+                confirmBox.setYesAction( ConfirmBoxUI.YesAction.QUITBOX);
+                confirmBox.updateBoxType( ConfirmBoxUI.BoxType.YESNO );
+                confirmBox.setInfo("ARE YOU SURE YOU WANT TO QUIT?");
                 AdmobAds.instance.showBannerBottom();
             }
 		}
@@ -153,9 +153,9 @@ public class TitleCanvasHandler : MonoBehaviour {
 	public void showInfoBox(string s)
 	{
 		confirmBoxPanel.SetActive (true);
-		var temp = confirmBoxPanel.GetComponent<ConfirmBoxUI>();
-		temp.updateBoxType( ConfirmBoxUI.BoxType.OK );
-		temp.setInfo(s);
+		var confirmBox = confirmBoxPanel.GetComponent<ConfirmBoxUI>();
+		confirmBox.updateBoxType( ConfirmBoxUI.BoxType.OK );
+		confirmBox.setInfo(s);
 	}
 
 	//push notif

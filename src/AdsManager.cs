@@ -3,7 +3,7 @@ using UnityEngine;
 public class AdsManager : MonoBehaviour {
 	public static int eachTimeToShow = 2;
 	public static string adUnitAdmobFull = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
-	public static string adUnityAdmobBanner = "YOUR_ADMOB_BANNER_UNIT_ID";
+	public static string adUnitAdmobBanner = "YOUR_ADMOB_BANNER_UNIT_ID";
 	
 	public static void initAds() {
 

@@ -199,7 +199,7 @@ public class GameManager : MonoBehaviour
         GameCanvasHandler.instance.showSharePanel();
     }
 
-    public void processaveMe()
+    public void processSaveMe()
     {
         Player.instance.restorePosition();
         PowerManager.instance.refill();

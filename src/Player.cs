@@ -509,7 +509,7 @@ public class Player : MonoBehaviour
             var dart = Instantiate(dartPrefabs[bulletIndex], firePoint.position, Quaternion.identity);
             dart.initialize(dir, Vector2.zero);
 
-            StatisticManager.numOfShurienFire++;
+            StatisticManager.numOfShurikenFire++;
         }
     }
 

@@ -79,7 +79,7 @@ public class ShareUI : MonoBehaviour {
 		// The index advances before the continue is granted, so the next death shows the next
 		// prompt.
 		finishCurrentShareIndex ();
-		GameManager.instance.processaveMe ();
+		GameManager.instance.processSaveMe ();
 		this.gameObject.SetActive(false);
 		SoundManager.instance.playCatchedDiamond ();
 

@@ -28,7 +28,7 @@ public class SoundManager : MonoBehaviour
     public AudioClip dragonRecall;
 
 
-    private int _eneyDieIndex;
+    private int _enemyDieIndex;
 
     public AudioClip[] bgMusics;
     public AudioClip[] bgBosses;
@@ -278,14 +278,14 @@ public class SoundManager : MonoBehaviour
     {
         // Moves to the next clip before playing, so the first death uses index 1; only the first
         // three entries of enemyDies are ever used.
-        _eneyDieIndex++;
+        _enemyDieIndex++;
 
-        if (_eneyDieIndex > 2)
+        if (_enemyDieIndex > 2)
         {
-            _eneyDieIndex = 0;
+            _enemyDieIndex = 0;
         }
 
-        _playSFX(enemyDies[_eneyDieIndex]);
+        _playSFX(enemyDies[_enemyDieIndex]);
     }
 
     public void playHeroHu()

@@ -32,7 +32,7 @@ public class StatisticManager : MonoBehaviour
         }
     }
 
-    public static int numOfShurienFire
+    public static int numOfShurikenFire
     {
         get
         {

@@ -5,7 +5,7 @@ using Xunit;
 public class PlayJobTests : SceneTest
 {
     [Fact]
-    public void J15StageSelectWorldsLockedAndOpenStages()
+    public void StageSelectWorldsLockedAndOpenStages()
     {
         Config.maxStageAvailable = 7;
         load("StageSelect");
@@ -28,7 +28,7 @@ public class PlayJobTests : SceneTest
     }
 
     [Fact]
-    public void J15StageSelectAfterTheLastStageShowsTheLastWorld()
+    public void StageSelectAfterTheLastStageShowsTheLastWorld()
     {
         Config.maxStageAvailable = 12;
         load("StageSelect");
@@ -37,7 +37,7 @@ public class PlayJobTests : SceneTest
     }
 
     [Fact]
-    public void J16TutorialStepsAndRememberedAsPlayed()
+    public void TutorialStepsAndRememberedAsPlayed()
     {
         Config.setGameModeSurvival();
         load("Tutorial");
@@ -59,7 +59,7 @@ public class PlayJobTests : SceneTest
     }
 
     [Fact]
-    public void J17RunMetersPlatformsEnemiesFlyers()
+    public void RunMetersPlatformsEnemiesFlyers()
     {
         Config.setGameModeSurvival();
         load("Game");
@@ -77,7 +77,7 @@ public class PlayJobTests : SceneTest
     }
 
     [Fact]
-    public void J18AttacksHitsCombosCoinsAndPower()
+    public void AttacksHitsCombosCoinsAndPower()
     {
         Config.setGameModeSurvival();
         load("Game");
@@ -112,7 +112,7 @@ public class PlayJobTests : SceneTest
     }
 
     [Fact]
-    public void J19EnemiesHurtDeathAndFallEndTheRun()
+    public void EnemiesHurtDeathAndFallEndTheRun()
     {
         Config.setGameModeSurvival();
         PlayerPrefs.SetInt("share_index", 4);
@@ -140,7 +140,7 @@ public class PlayJobTests : SceneTest
     }
 
     [Fact]
-    public void J20BossesSurvivalAndCampaign()
+    public void BossesSurvivalAndCampaign()
     {
         Config.setGameModeSurvival();
         load("Game");
@@ -182,7 +182,7 @@ public class PlayJobTests : SceneTest
     }
 
     [Fact]
-    public void J21EndShareScorePanelReplayHomeAds()
+    public void EndShareScorePanelReplayHomeAds()
     {
         Config.setGameModeSurvival();
         Config.setTotalCoin(100);
@@ -221,7 +221,7 @@ public class PlayJobTests : SceneTest
     }
 
     [Fact]
-    public void J22PausePanelContinueRestartHome()
+    public void PausePanelContinueRestartHome()
     {
         load("Game");
         run("wait 1", "click Pause", "key W", "key E", "key Space");

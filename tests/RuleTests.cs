@@ -12,7 +12,7 @@ using Xunit;
 public class RuleTests : SceneTest
 {
     [Fact]
-    public void J6MissionTracksAdvanceAndEnd()
+    public void MissionTracksAdvanceAndEnd()
     {
         StatisticManager.numOfJump = 250;
         StatisticManager.numOfKill = 50;
@@ -33,7 +33,7 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
-    public void J18HitsAndCombosByThrow()
+    public void HitsAndCombosByThrow()
     {
         Config.setCoinMultiple(2);
         Config.setTotalCoin(1000);
@@ -65,7 +65,7 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
-    public void J21BestRunOnlyRisesAndCoinsNeverGoNegative()
+    public void BestRunOnlyRisesAndCoinsNeverGoNegative()
     {
         PlayerPrefs.SetInt("best_run", 800);
         load("Title");
@@ -85,7 +85,7 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
-    public void J20WinningAnEarlierStageKeepsLaterOnesOpen()
+    public void WinningAnEarlierStageKeepsLaterOnesOpen()
     {
         Config.maxStageAvailable = 5;
         load("Game");
@@ -94,7 +94,7 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
-    public void J21SharePromptsStopAfterTheFourth()
+    public void SharePromptsStopAfterTheFourth()
     {
         PlayerPrefs.SetInt("share_index", 3);
         load("Game");
@@ -111,7 +111,7 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
-    public void J11AccountErrorsReachTheInfoText()
+    public void AccountErrorsReachTheInfoText()
     {
         string name = "rules" + Guid.NewGuid().ToString("N").Substring(0, 8);
         load("Title");
@@ -134,7 +134,7 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
-    public void J5DailyRewardOnlyTheOpenDayAndAfterSevenDayOne()
+    public void DailyRewardOnlyTheOpenDayAndAfterSevenDayOne()
     {
         load("Title");
         run("click DailyRewards", "click Claim", "click RewardOK");
@@ -157,7 +157,7 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
-    public void J8UpgradePricesAndTopLevel()
+    public void UpgradePricesAndTopLevel()
     {
         Config.setTotalCoin(3900);
         PlayerPrefs.SetInt("hero_level", 9);
@@ -182,7 +182,7 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
-    public void J18ShurikensAndPowerRefuseWhenShort()
+    public void ShurikensAndPowerRefuseWhenShort()
     {
         load("Game");
         Assert.Contains("Shurikens: 50", show());

@@ -11,7 +11,7 @@ public class TitleJobTests : SceneTest
     }
 
     [Fact]
-    public void J1TitleOpens()
+    public void TitleOpens()
     {
         Config.setTotalCoin(300);
         StatisticManager.numOfJump = 100;
@@ -27,7 +27,7 @@ public class TitleJobTests : SceneTest
     }
 
     [Fact]
-    public void J2ModeSelect()
+    public void ModeSelect()
     {
         load("Title");
         run("click Play", "click Campaign");
@@ -47,7 +47,7 @@ public class TitleJobTests : SceneTest
     }
 
     [Fact]
-    public void J3OptionsKept()
+    public void OptionsKept()
     {
         load("Title");
         run("wait 3.2", "click Options");
@@ -63,7 +63,7 @@ public class TitleJobTests : SceneTest
     }
 
     [Fact]
-    public void J4BackKey()
+    public void BackKey()
     {
         load("Title");
         run("click Options", "key Escape");
@@ -81,7 +81,7 @@ public class TitleJobTests : SceneTest
     }
 
     [Fact]
-    public void J5DailyRewardClaimAndNextDay()
+    public void DailyRewardClaimAndNextDay()
     {
         load("Title");
         run("click DailyRewards", "click Claim");
@@ -107,7 +107,7 @@ public class TitleJobTests : SceneTest
     }
 
     [Fact]
-    public void J5DailyRewardOpensAfterWaiting()
+    public void DailyRewardOpensAfterWaiting()
     {
         PlayerPrefs.SetInt("daily_last_reward", 1);
         PlayerPrefs.SetString("daily_last_reward_time", DateTime.Now.AddHours(-24).AddSeconds(5).Ticks.ToString());
@@ -121,7 +121,7 @@ public class TitleJobTests : SceneTest
     }
 
     [Fact]
-    public void J6MissionClaim()
+    public void MissionClaim()
     {
         StatisticManager.numOfJump = 100;
         load("Title");
@@ -140,7 +140,7 @@ public class TitleJobTests : SceneTest
     }
 
     [Fact]
-    public void J7FreeCoinsOnce()
+    public void FreeCoinsOnce()
     {
         load("Title");
         run("click FreeCoins", "click Like", "wait 1.1");
@@ -158,7 +158,7 @@ public class TitleJobTests : SceneTest
     }
 
     [Fact]
-    public void J8ShopUpgrade()
+    public void ShopUpgrade()
     {
         Config.setTotalCoin(450);
         load("Title");
@@ -185,7 +185,7 @@ public class TitleJobTests : SceneTest
     }
 
     [Fact]
-    public void J9StoreDeclinedThenApproved()
+    public void StoreDeclinedThenApproved()
     {
         load("Title");
         run("click Shop", "click Coin1k");
@@ -211,7 +211,7 @@ public class TitleJobTests : SceneTest
     }
 
     [Fact]
-    public void J10GiftCode()
+    public void GiftCode()
     {
         load("Title");
         run("click Shop", "type GiftCode NINJA2026", "click SendCode", "wait 0.1");
@@ -225,7 +225,7 @@ public class TitleJobTests : SceneTest
     }
 
     [Fact]
-    public void J11AccountRegisterLoginSaveRestore()
+    public void AccountRegisterLoginSaveRestore()
     {
         string name = "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
         Config.setTotalCoin(700);
@@ -258,7 +258,7 @@ public class TitleJobTests : SceneTest
     }
 
     [Fact]
-    public void J12LeaderboardShowsBestRun()
+    public void LeaderboardShowsBestRun()
     {
         Config.setPlayedTutorial();
         PlayerPrefs.SetInt("share_index", 4);
@@ -274,7 +274,7 @@ public class TitleJobTests : SceneTest
     }
 
     [Fact]
-    public void J13PushOpensDailyRewards()
+    public void PushOpensDailyRewards()
     {
         load("Title");
         run("notify Ninja Time");
@@ -285,7 +285,7 @@ public class TitleJobTests : SceneTest
     }
 
     [Fact]
-    public void J14GiftAdsFromSecondPlay()
+    public void GiftAdsFromSecondPlay()
     {
         load("Title");
         Config.increaseNoOfPlay();

@@ -94,21 +94,21 @@ public class SoundManager : MonoBehaviour
     public void setSoundOn(bool val)
     {
         _isSound = val;
-        int val2 = 0;
+        int isOn = 0;
         if (_isSound)
         {
-            val2 = 1;
+            isOn = 1;
         }
-        PlayerPrefs.SetInt("is_sound_on", val2);
+        PlayerPrefs.SetInt("is_sound_on", isOn);
     }
 
     public void setMusicOn(bool val)
     {
         _isMusic = val;
-        int val2 = 0;
+        int isOn = 0;
         if (_isMusic)
         {
-            val2 = 1;
+            isOn = 1;
             // Turning music on always starts the main background track, whatever was playing
             // before.
             playBackgroundMusic();
@@ -117,7 +117,7 @@ public class SoundManager : MonoBehaviour
         {
             _stopMusic();
         }
-        PlayerPrefs.SetInt("is_music_on", val2);
+        PlayerPrefs.SetInt("is_music_on", isOn);
     }
 
     private void _playSFX(AudioClip auc)
